@@ -1,0 +1,26 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The object's name must be its level number; level n unlocks once level n-1 has been completed.
+/// </summary>
+public class LockLevel : MonoBehaviour {
+
+
+       public GameObject kilit;
+    private int highScore;
+
+    void OnEnable()
+    {
+        if (PlayerPrefs.GetInt("lastLevelCompleted") >= int.Parse(name) - 1)
+        {
+            
+            gameObject.GetComponent<Button>().interactable = true;
+            
+            if (kilit)
+            {
+                kilit.SetActive(false);
+            }
+        }
+    }
+}

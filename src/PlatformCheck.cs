@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public class PlatformCheck : MonoBehaviour {
+
+    public string helicopterTag;
+
+    // Use this for initialization
+    void Start()
+    {
+        // An empty tag field from the Inspector is an empty string, not null, so this default is
+        // used only when the field is null.
+        if (helicopterTag == null)
+        {
+            helicopterTag = "Helicopter";
+        }
+    }
+    void OnTriggerEnter(Collider other) {
+        if (other.tag == helicopterTag)
+        {
+            Singleton<GameManager>.Instance.GameFinish = true;
+        }
+
+    
+
+    }
+}
