@@ -324,7 +324,7 @@ public partial class GAircraft : MonoBehaviour
 		}
 		// Pulling the right stick down sets reverse from 0.5 to 1 at full deflection; pushing it
 		// up blends that stick into the throttle on top of the slider.
-		if(downup_value< 0) kThrottle_rev = downup_value * 0.5f + 0.5f;
+		if(downup_value< 0) kThrottle_rev = -downup_value * 0.5f + 0.5f;
 		if(downup_value==0)
 		{
 			kThrottle_rev = 0f;
