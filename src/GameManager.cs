@@ -294,7 +294,7 @@ public class GameManager : Singleton<GameManager>
     {
         PilotSound.pilotSoundSource.volume = 0;
 
-        PlayerPrefs.SetInt("lastLevelCompleted", CurrentLevel);
+        PlayerPrefs.SetInt("lastLevelCompleted", Mathf.Max(CurrentLevel, PlayerPrefs.GetInt("lastLevelCompleted")));
         CargoVelZero(true);
         HeliVelZero(true);
 
@@ -326,7 +326,8 @@ public class GameManager : Singleton<GameManager>
         KaranlikWinFnc(true);
         gameOverWin.SetActive(true);
 
-        Invoke("ShowAds", 1.5f);
+        // Invoke would wait for ever while time is frozen, so the interstitial shows at once.
+        ShowAds();
     }
     /// <summary>
     /// Saves the control choice for later sessions and also applies it at once to the running

@@ -24,6 +24,7 @@ public class LoadXML : MonoBehaviour {
     public GEAnim GeAnimPanel;
 
     public List<moreGamesLnks> RecomendedGames;
+    public string url = "http://www.moregames.example/links/moregames.xml";
     private int whichGame;
     void Awake()
     {
@@ -45,7 +46,6 @@ public class LoadXML : MonoBehaviour {
 
     IEnumerator Start()
     {
-        string url = "http://www.moregames.example/links/moregames.xml";
         WWW www = new WWW(url);
 
         yield return www;
@@ -83,13 +83,13 @@ public class LoadXML : MonoBehaviour {
 
     public void FindRandomGame()
     {
-        if (RecomendedGames == null || RecomendedGames.Count == 0)
+        if (RecomendedGames == null || RecomendedGames.TrueForAll(game => game.gameTitle == thisGameName))
         {
             return;
         }
         whichGame = Random.Range(0, RecomendedGames.Count);
-        // Redraws until the pick differs from this game; if every entry carries this game's title
-        // the loop never ends.
+        // Redraws until the pick differs from this game; the check above makes sure another game
+        // is listed, and with none it shows nothing.
         while (thisGameName == RecomendedGames[whichGame].gameTitle)
         {
             whichGame = Random.Range(0, RecomendedGames.Count);

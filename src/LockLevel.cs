@@ -23,4 +23,13 @@ public class LockLevel : MonoBehaviour {
             }
         }
     }
+
+    /// <summary>
+    /// The level button's click: saves this level as the one to play and opens the game.
+    /// </summary>
+    public void LevelClicked()
+    {
+        PlayerPrefs.SetInt("CurrentLevel", int.Parse(name));
+        Application.LoadLevel("game");
+    }
 }

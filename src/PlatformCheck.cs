@@ -7,9 +7,9 @@ public class PlatformCheck : MonoBehaviour {
     // Use this for initialization
     void Start()
     {
-        // An empty tag field from the Inspector is an empty string, not null, so this default is
-        // used only when the field is null.
-        if (helicopterTag == null)
+        // An empty tag field from the Inspector is an empty string, not null, so both get the
+        // default.
+        if (string.IsNullOrEmpty(helicopterTag))
         {
             helicopterTag = "Helicopter";
         }

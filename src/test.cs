@@ -23,7 +23,7 @@ public class test : MonoBehaviour
 	{
 	    Vector3 velocity = Vector3.zero;
 
-	    velocity.x = -Input.acceleration.y - yatstart;
+	    velocity.x = -(Input.acceleration.y - yatstart);
 	    velocity.z = Input.acceleration.x - xatstart;
         // Clamped to unit length so a strong tilt can't exceed speed.
         if (velocity.sqrMagnitude > 1)
