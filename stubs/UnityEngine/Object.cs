@@ -101,8 +101,7 @@ namespace UnityEngine
             return c;
         }
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
-        public Component AddComponent(string type) => AddComponent(AppDomain.CurrentDomain.GetAssemblies()
-            .Select(a => a.GetTypes().FirstOrDefault(t => t.Name == type && typeof(Component).IsAssignableFrom(t))).First(t => t != null));
+        public Component AddComponent(string type) => AddComponent(typeof(Component).Assembly.GetType("UnityEngine." + type, true));
 
         public T GetComponent<T>() where T : Component => components.OfType<T>().FirstOrDefault();
         public Component GetComponent(string type) => components.FirstOrDefault(c => c.GetType().Name == type);
