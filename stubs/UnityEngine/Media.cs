@@ -27,9 +27,8 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Shader shader;
         public Vector2 mainTextureScale = new Vector2(1, 1);
-        public Material(Shader shader) { this.shader = shader; name = shader?.name; }
+        public Material(Shader shader) => name = shader?.name;
     }
 
     public static class Resources

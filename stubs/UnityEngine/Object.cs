@@ -118,12 +118,10 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
-        public override string name { get => gameObject.name; set => gameObject.name = value; }
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
+        public override string name => gameObject.name;
+        public string tag => gameObject.tag;
         public Rigidbody rigidbody => gameObject.rigidbody;
-        public AudioSource audio => gameObject.audio;
         public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
-        public Component GetComponent(string type) => gameObject.GetComponent(type);
         public T GetComponentInChildren<T>() where T : Component => gameObject.GetComponentInChildren<T>();
     }
 
