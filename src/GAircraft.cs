@@ -41,13 +41,6 @@ public partial class GAircraft : MonoBehaviour
 								surfacetrails[surfacetrails_count].surfaceId_int = j;
 							}
 						}
-						for(int j=0;j<surfaces_count;j++)
-						{
-							if(surfacetrails[surfacetrails_count].surfaceId.CompareTo( surfaces[j].id )==0)
-							{
-								surfacetrails[surfacetrails_count].surfaceId_int = j;
-							}
-						}
 						
 						// A LineRenderer is added only when missing, so an existing one keeps its
 						// settings except those overwritten below.
