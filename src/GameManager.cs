@@ -198,7 +198,7 @@ public class GameManager : Singleton<GameManager>
             TimeValue.color = Color.green;
         }
         // GetRemainingTime rounds and clamps to zero, so the display never shows a negative time.
-        TimeValue.text = GetTimeString(GetRemainingTime()).ToString();
+        TimeValue.text = GetTimeString(GetRemainingTime());
 
         SpeedValue.text = _speed.ToString() + " km/h";
 
@@ -465,7 +465,7 @@ public class GameManager : Singleton<GameManager>
     {
         // If the terrain has no object tagged HeliPos, HeliPos stays unset and HeliMovePos will
         // fail.
-        GameObject cloneCargo = Instantiate(Levels[CurrentLevel - 1].startTerrain, Levels[CurrentLevel - 1].startTerrainPos.position, Levels[CurrentLevel - 1].startTerrainPos.rotation) as GameObject;
+        Instantiate(Levels[CurrentLevel - 1].startTerrain, Levels[CurrentLevel - 1].startTerrainPos.position, Levels[CurrentLevel - 1].startTerrainPos.rotation);
         if (GameObject.FindWithTag("HeliPos"))
         {
             HeliPos = GameObject.FindWithTag("HeliPos").transform;
