@@ -33,9 +33,9 @@ public class PilotSound : MonoBehaviour
 
     void Start()
     {
-        StartCoroutine(Plyrndsounds());
+        StartCoroutine(PlayRandomSounds());
     }
-    IEnumerator Plyrndsounds()
+    IEnumerator PlayRandomSounds()
     {
         yield return new WaitForSeconds(4);
         while (true)
