@@ -6,7 +6,7 @@ public enum TAxisSource { unity, user }
 public enum TSensivityChannel { none, elevator, ailerons, rudder }
 
 /// <summary>
-/// The settings and state that the first part reads, and the flight itself: the node passes at
+/// The settings and state that GAircraft.cs reads, and the flight itself: the node passes at
 /// start, then each physics step the input, the kinetics, the rotor's forces, the trails and the
 /// values the flight display shows.
 /// </summary>
