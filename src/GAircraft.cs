@@ -281,14 +281,13 @@ public partial class GAircraft : MonoBehaviour
             // The device's y tilt is shifted by 0.5 so a phone held at a natural angle reads as
             // neutral instead of lying flat.
             vert_value = (Input.acceleration.y + 0.5f) * 2;
-            add_value = 0;
+            add_value = 0.5f;
         }
         else
         {
             vert_value = TouchControlsKit.InputManager.GetAxis("Joystick", inputElevatorSourceUnityAxis) * 0.5f;
             hor_value = TouchControlsKit.InputManager.GetAxis("Joystick", inputAileronsSourceUnityAxis);
-            // The 0.5 offset recenters the joystick value, which the tilt branch already centers
-            // through its own shift.
+            // The 0.5 offset centers the value on the elevator's middle, as in the tilt branch.
             add_value = 0.5f;
         }
         

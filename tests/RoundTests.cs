@@ -151,9 +151,10 @@ public class RoundTests
         Play.Manager.TildJoysticClickedFnc(true);
         Assert.Equal(1, PlayerPrefs.GetInt("HeliControl"));
         Assert.False(Play.Shown("JoystickBtn"));
-        Input.acceleration = new Vector3(1, -0.75f, 0);
+        Input.acceleration = new Vector3(1, -0.5f, 0);
         Play.Frames(2);
         Assert.Equal(1, Play.Aircraft.inputAilerons_output, 3);
+        Assert.Equal(0.5f, Play.Aircraft.inputElevator_output, 3);
         Play.Manager.TildJoysticClickedFnc(false);
         Assert.Equal(0, PlayerPrefs.GetInt("HeliControl"));
         Assert.True(Play.Shown("JoystickBtn"));
