@@ -45,7 +45,7 @@ public class PilotSound : MonoBehaviour
             // A clip still playing is never cut off; that turn is just skipped.
             if (!pilotSoundSource.isPlaying)
             {
-                pilotSoundSource.PlayOneShot(currentAudio, pilotSoundSource.clip.length);
+                pilotSoundSource.PlayOneShot(currentAudio);
 
 
 

@@ -37,6 +37,7 @@ public class ExtrasTests
         Assert.DoesNotContain("[sound]", Play.Output.ToString());
         Play.Seconds(56);
         Assert.Single(Regex.Matches(Play.Output.ToString(), @"\[sound\]"));
+        Assert.Contains("long_call (60 s) at volume 0.25", Play.Output.ToString());
     }
 
     [Fact]

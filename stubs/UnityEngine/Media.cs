@@ -64,7 +64,7 @@ namespace UnityEngine
         float playingUntil;
         public bool isPlaying => Time.time < playingUntil;
         public void Play() { if (clip) Sound(clip, volume); }
-        public void PlayOneShot(AudioClip clip, float volumeScale) => Sound(clip, volume * volumeScale);
+        public void PlayOneShot(AudioClip clip, float volumeScale = 1) => Sound(clip, volume * volumeScale);
         void Sound(AudioClip c, float v)
         {
             playingUntil = Time.time + c.length;
