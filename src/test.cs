@@ -28,7 +28,6 @@ public class test : MonoBehaviour
         // Clamped to unit length so a strong tilt can't exceed speed.
         if (velocity.sqrMagnitude > 1)
             velocity.Normalize();
-        velocity *= Time.deltaTime;
 
 	    // Vertical velocity is kept so gravity still acts.
 	    Move = new Vector3(speed * velocity.x, transform.rigidbody.velocity.y, speed*velocity.z);

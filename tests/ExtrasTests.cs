@@ -69,6 +69,6 @@ public class ExtrasTests
         Assert.Equal(new Vector3(0, -2, 0), body.velocity);
         Input.acceleration = new Vector3(0.1f, -0.9f, 0);
         Play.Frames(1);
-        Assert.Equal(0.1f, body.velocity.x, 3);
+        Assert.Equal(6, body.velocity.x, 3);
     }
 }
